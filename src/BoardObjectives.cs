@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Base.Geometry;
 using DG.Tweening;
 /// <summary>
 /// Holds one goal per kind of cleared item for player one, and a smaller set for player two, each

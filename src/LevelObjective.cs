@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using DG.Tweening;
 using TMPro;
-using DG.Tweening.Plugins.Options;
 
 public enum ObjectiveType
 {

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BoardEditor : MonoBehaviour
+{
+    public static bool Running;
+}
