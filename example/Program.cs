@@ -205,7 +205,7 @@ public static class Host
             switch (w.FirstOrDefault())
             {
                 case null: break;
-                case "load": Application.LoadLevel(w[1]); break;
+                case "load": Application.LoadLevel(w[1]); Engine.Step(); break;
                 case "wait":
                     for (int n = (int)Math.Round(float.Parse(w[1], CultureInfo.InvariantCulture) / Time.deltaTime); n > 0; n--) Engine.Step();
                     break;
