@@ -51,7 +51,7 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             if (value == activeSelf) return;
-            List<GameObject> was = Engine.Objects.Where(o => o.activeInHierarchy && o.Under(this)).ToList();
+            List<GameObject> was = value ? null : Engine.Objects.Where(o => o.activeInHierarchy && o.Under(this)).ToList();
             activeSelf = value;
             if (value) Engine.Wake(this);
             else foreach (GameObject o in was) Engine.Disable(o);
