@@ -22,8 +22,8 @@ public class Level2Players : MonoBehaviour {
     public bool PodeSair;
     public static Level2Players instance;
     /// <summary>
-    /// The text pops in after 0.5 s and pops out at 6.5 s. The glow pulses without end, and it
-    /// fades to zero at 2.5 s, when the board fades out and leaving is allowed.
+    /// The text pops in after 0.5 s and pops out at 6.5 s. The glow pulses until it fades to zero
+    /// from 2.5 s; then the board fades out and leaving is allowed.
     /// </summary>
     public void Play1WonAnimation()
     {
@@ -35,16 +35,14 @@ public class Level2Players : MonoBehaviour {
         Player1Won.transform.DOLocalRotate(new Vector3(0, 0, 180), 2.5f).SetRelative().SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear);
         DOTween.ToAlpha(()=> Player1Won.color,x=> Player1Won.color =x, 0.4f, 0.3f).SetDelay(0.5f);
         // Starts at 0.8 s, right after the 0.3 s fade to 0.4 that began at 0.5 s, and then pulses
-        // between 0.4 and 0.2.
-        DOTween.ToAlpha(() => Player1Won.color, x => Player1Won.color = x, 0.2f, 1f).SetDelay(0.8f).SetLoops(-1, LoopType.Yoyo);
+        // between 0.4 and 0.2 until the fade below stops it.
+        Tweener pulse = DOTween.ToAlpha(() => Player1Won.color, x => Player1Won.color = x, 0.2f, 1f).SetDelay(0.8f).SetLoops(-1, LoopType.Yoyo);
         Player1Won.transform.DOScale(Vector3.one * 0.9f, 0.5f).SetLoops(-1, LoopType.Yoyo);
         Player1WonText.transform.DOScale(new Vector3(0, 0, 1), 1).SetDelay(6.5f).SetEase(Ease.InBack).OnComplete(()=> {
             Player1WonText.gameObject.SetActive(false);
         });
-        // Runs at the same time as the looping alpha tween above, which keeps writing the color as
-        // well.
         DOTween.ToAlpha(() => Player1Won.color, x => Player1Won.color = x, 0, 1f)
-            .SetDelay(2.5f).OnComplete(()=> {
+            .SetDelay(2.5f).OnStart(() => pulse.Kill()).OnComplete(()=> {
                 Board.board.FadeOut();
                 PodeSair = true;
             });
@@ -61,13 +59,13 @@ public class Level2Players : MonoBehaviour {
         Player2WonText.transform.DOScale(Vector3.one, 1).SetDelay(0.5f).SetEase(Ease.OutBack);
         Player2Won.transform.DOLocalRotate(new Vector3(0, 0, 180), 2.5f).SetRelative().SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear);
         DOTween.ToAlpha(()=> Player2Won.color, x => Player2Won.color = x, 0.4f, 0.3f).SetDelay(0.5f);
-        DOTween.ToAlpha(() => Player2Won.color, x => Player2Won.color = x, 0.2f, 1f).SetDelay(0.8f).SetLoops(-1, LoopType.Yoyo);
+        Tweener pulse = DOTween.ToAlpha(() => Player2Won.color, x => Player2Won.color = x, 0.2f, 1f).SetDelay(0.8f).SetLoops(-1, LoopType.Yoyo);
         Player2Won.transform.DOScale(Vector3.one * 0.9f, 0.5f).SetLoops(-1, LoopType.Yoyo);
         Player2WonText.transform.DOScale(new Vector3(0, 0, 1), 1).SetDelay(6.5f).SetEase(Ease.InBack).OnComplete(() => {
             Player2WonText.gameObject.SetActive(false);
         });
         DOTween.ToAlpha(() => Player2Won.color, x => Player2Won.color = x, 0, 1f)
-            .SetDelay(2.5f).OnComplete(() => {
+            .SetDelay(2.5f).OnStart(() => pulse.Kill()).OnComplete(() => {
                 Board.board.FadeOut();
                 PodeSair = true;
             });

@@ -29,6 +29,7 @@ namespace DG.Tweening
         public Tweener SetRelative() { relative = true; return this; }
         public Tweener OnStart(Action a) { onStart = a; return this; }
         public Tweener OnComplete(Action a) { onComplete = a; return this; }
+        public void Kill() => DOTween.Tweens.Remove(this);
 
         /// <summary>Advances the tween; true once its last loop has ended.</summary>
         internal bool Step(float dt)
@@ -79,7 +80,7 @@ namespace DG.Tweening
 
     public static class DOTween
     {
-        static readonly List<Tweener> Tweens = new List<Tweener>();
+        internal static readonly List<Tweener> Tweens = new List<Tweener>();
 
         internal static Tweener Add(object target, Func<float[]> get, Action<float[]> set, float[] end, float duration)
         {

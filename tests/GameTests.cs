@@ -167,7 +167,10 @@ public class GameTests
         Assert.True(Find("Player1WonText").activeSelf);
         Assert.True(Find("Player2WonText").activeSelf);
         Assert.Same(first, Level2Players.instance);
-        Run("wait 2.6", "click Level2Players RestartLevel");
+        Run("wait 2.6");
+        Assert.Equal(0, Find("Player1Won").GetComponent<UnityEngine.UI.Image>().color.a);
+        Assert.Equal(0, Find("Player2Won").GetComponent<UnityEngine.UI.Image>().color.a);
+        Run("click Level2Players RestartLevel");
         Assert.NotSame(first, Level2Players.instance);
         Assert.Equal(2, Count("scene level2player"));
         Assert.True(Find("formStartGame").activeSelf);
