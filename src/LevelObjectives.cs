@@ -109,41 +109,41 @@ public class LevelObjectives : MonoBehaviour {
 
     void AddObjective(Sprite sprite, BoardLevelItem boardLevelItem)
     {
-        GameObject objtiveCamera;
+        GameObject counter;
         // Player 0 uses the single-player prefab; 1 and 2 use the two-player layout.
         if (Player == 0)
-            objtiveCamera = (GameObject)Instantiate(Resources.Load("Prefabs/LevelObjective"));
+            counter = (GameObject)Instantiate(Resources.Load("Prefabs/LevelObjective"));
         else
-            objtiveCamera = (GameObject)Instantiate(Resources.Load("Prefabs/LevelObjective2Players"));
+            counter = (GameObject)Instantiate(Resources.Load("Prefabs/LevelObjective2Players"));
 
         // Parented to this panel first so the counter is set up in this object's hierarchy, then
         // moved into the objectives panel.
-        objtiveCamera.transform.SetParent(transform);
-        objtiveCamera.GetComponent<LevelObjective>().Set(sprite, boardLevelItem);
+        counter.transform.SetParent(transform);
+        counter.GetComponent<LevelObjective>().Set(sprite, boardLevelItem);
 
-        objtiveCamera.transform.SetParent(ObjectivesPanel.transform);
+        counter.transform.SetParent(ObjectivesPanel.transform);
 
-        Objectives.Add(objtiveCamera.GetComponent<LevelObjective>());
+        Objectives.Add(counter.GetComponent<LevelObjective>());
         
         // The counter's Player is 2 only for the player 2 panel; 0 and 1 both give 1.
-        objtiveCamera.GetComponent<LevelObjective>().Player = (Player == 2 ? 2 : 1);
+        counter.GetComponent<LevelObjective>().Player = (Player == 2 ? 2 : 1);
     }
 
     void AddObjective(string spriteId, BoardObjective _objective)
     {
-        GameObject objtiveCamera;
+        GameObject counter;
         if (Player == 0)
-            objtiveCamera = (GameObject)Instantiate(Resources.Load("Prefabs/LevelObjective"));
+            counter = (GameObject)Instantiate(Resources.Load("Prefabs/LevelObjective"));
         else
-            objtiveCamera = (GameObject)Instantiate(Resources.Load("Prefabs/LevelObjective2Players"));
+            counter = (GameObject)Instantiate(Resources.Load("Prefabs/LevelObjective2Players"));
         
-        objtiveCamera.transform.SetParent(transform);
-        objtiveCamera.GetComponent<LevelObjective>().Set(spriteId, _objective);
+        counter.transform.SetParent(transform);
+        counter.GetComponent<LevelObjective>().Set(spriteId, _objective);
 
-        objtiveCamera.transform.SetParent(ObjectivesPanel.transform);
+        counter.transform.SetParent(ObjectivesPanel.transform);
 
-        Objectives.Add(objtiveCamera.GetComponent<LevelObjective>());
-        objtiveCamera.GetComponent<LevelObjective>().Player = (Player == 2 ? 2 : 1);
+        Objectives.Add(counter.GetComponent<LevelObjective>());
+        counter.GetComponent<LevelObjective>().Player = (Player == 2 ? 2 : 1);
     }
 
     /// <summary>
