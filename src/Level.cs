@@ -54,27 +54,27 @@ public class Level : MonoBehaviour {
 			if(!Main.main.player.SaveData.LevelInfo(Main.main.player.SaveData.Level).Completed){
 				foreach(BoardLevelItem item in Board.board.LevelItems.Items){
 					if(item.Qtde > 0){
-						int Remainling = item.Qtde;
+						int Remaining = item.Qtde;
 						// Pours the item count into ingredients while the found count would exceed
 						// its cap. With Qtde 10, QtdeFound 8 and 5 items, found becomes 10 and 3
 						// remain for the next pass.
-						while(Remainling > 0){
+						while(Remaining > 0){
 							SpellIngredient ing = Main.main.player.SaveData.GetSpellIngredient(item.Item);
 							if(ing != null){
-								ing.QtdeFound += Remainling;
+								ing.QtdeFound += Remaining;
 								if(ing.QtdeFound > ing.Qtde){
-									Remainling  = ing.QtdeFound - ing.Qtde;
+									Remaining  = ing.QtdeFound - ing.Qtde;
 									ing.QtdeFound = ing.Qtde;
 								}else {
-									Remainling = 0;
+									Remaining = 0;
 								}
 							}else {
 								// With no matching ingredient the rest is dropped so the loop
 								// ends.
-								Remainling = 0;
+								Remaining = 0;
 							}
 							if(ing != null){
-								Debug.Log(ing.Name + " Qtde: " + ing.QtdeFound +  " +" + (item.Qtde - Remainling) + " Remain for another spell " + Remainling);
+								Debug.Log(ing.Name + " Qtde: " + ing.QtdeFound +  " +" + (item.Qtde - Remaining) + " Remain for another spell " + Remaining);
 							}
 						}
 					}
