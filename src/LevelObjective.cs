@@ -94,7 +94,7 @@ public class LevelObjective : MonoBehaviour, IPointerExitHandler, IPointerEnterH
         ObjectiveSprite.sprite = sprite;
 
         Value = Objective.Qtde - Objective.QtdeCompleted;
-        ObjectiveType = global::ObjectiveType.Objetive;
+        ObjectiveType = ObjectiveType.Objetive;
     }
 
     public void Set(Sprite sprite, BoardLevelItem boardLevelItem)
@@ -107,7 +107,7 @@ public class LevelObjective : MonoBehaviour, IPointerExitHandler, IPointerEnterH
         ObjectiveSprite.sprite = sprite;
 
         Value = ObjectiveItem.Qtde - ObjectiveItem.QtdeCompleted;
-        ObjectiveType = global::ObjectiveType.LevelItem;
+        ObjectiveType = ObjectiveType.LevelItem;
     }
 
     public void Glow()
